@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PlayerRaycast : MonoBehaviour {
+
+	public GameObject textinfoObject;
+	private Text info_text;
+	private Camera viewCamera;
+	public float _maxRayDist = 25;
+
+	void Start ()
+	{
+		viewCamera = Camera.main;
+		info_text = textinfoObject.GetComponent<Text> ();
+	}
+
+	void FixedUpdate()
+	{
+		Ray ray = viewCamera.ScreenPointToRay(Input.mousePosition);
+
+		Debug.DrawRay (ray.origin, ray.direction * _maxRayDist, Color.red);
+
+		RaycastHit hit;
+		if (Physics.Raycast(ray, out hit, _maxRayDist))
+		{
+			Debug.DrawLine (hit.point, hit.point + Vector3.up * 1f, Color.green);
+
+			if(Input.GetKeyDown (KeyCode.E) && hit.collider.tag == "Door"){				
+				hit.collider.SendMessageUpwards ("UseObject", SendMessageOptions.DontRequireReceiver);			
+			}
+			
+			if (hit.collider.tag == "Door") {
+				DoorActivate han = hit.collider.GetComponent<DoorActivate> ();
+				info_text.text = han._text;							
+			} else {
+				info_text.text = " ";			
+			}
+		} else {
+			info_text.text = " ";
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class RandomCreator : MonoBehaviour {
+
+	public int _randomRangeMax;
+	private int _randomNumber;
+	public GameObject _object1;
+	public GameObject _object2;
+	public GameObject _object3;
+
+	void Start () {
+				
+		_randomNumber = Random.Range (0, _randomRangeMax);
+		
+		if ((_randomNumber == 1 || _randomNumber == 2) && _object1) {
+			Instantiate (_object1, transform.position, transform.rotation);
+		}
+		if ((_randomNumber == 5 || _randomNumber == 6 || _randomNumber == 7) && _object2) {
+			Instantiate (_object2, transform.position, transform.rotation);
+		}
+		if ((_randomNumber == 10 || _randomNumber == 11 || _randomNumber == 12) && _object3) {
+			Instantiate (_object3, transform.position, transform.rotation);
+		}
+		
+		Destroy (gameObject);
+	}
+}
