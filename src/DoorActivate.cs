@@ -78,12 +78,14 @@ public class DoorActivate : MonoBehaviour {
 				GetComponent<Animation> ().Play (_animOpenName);
 				GetComponent<AudioSource>().PlayOneShot(soundOpen, 1);
 				open = true;
+				_doorOpen = true;
 				StartCoroutine(OpenDoor());
 			}
 			if (open && !close) {
 				GetComponent<Animation> ().Play (_animCloseName);
 				GetComponent<AudioSource>().PlayOneShot(soundClose, 1);
 				open = false;
+				_doorOpen = false;
 				StartCoroutine(CloseDoor());
 			}
 		}

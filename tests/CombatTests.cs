@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 7, 8, 11 to 15: pickups, doors, shots, explosions, destructibles and enemies,
+/// <summary>Jobs 7, 8, 9, 11 to 15: pickups, doors, shots, explosions, destructibles and enemies,
 /// with movement and contacts from the stand-in's physics and navigation.</summary>
 public class CombatTests : SceneTest {
 	readonly AudioClip alarm = new AudioClip (), wound = new AudioClip (), attackSound = new AudioClip ();
@@ -102,6 +102,24 @@ public class CombatTests : SceneTest {
 		Camera.main.transform.rotation = Quaternion.Euler (0, 90, 0);
 		Engine.Frame ();
 		Assert.Equal (" ", info.text);
+	}
+
+	[Fact]
+	public void AnEnemyOpensAClosedDoorAndLeavesAnOpenOneOpen () {
+		var enemy = Obj ("Enemy", "Enemy", 0, 0, 3);
+		Box (enemy, true);
+		Add<EnemyDoorDetected> (enemy);
+		var agent = Add<NavMeshAgent> (enemy);
+		var door = Door (5);
+		agent.SetDestination (new Vector3 (0, 0, 5));
+		Engine.Run (0.5f);
+		Assert.Equal ("Open", door.GetComponent<Animation> ().playing);
+
+		agent.SetDestination (new Vector3 (0, 0, 2));
+		Engine.Run (1.5f);
+		agent.SetDestination (new Vector3 (0, 0, 5));
+		Engine.Run (1f);
+		Assert.Equal ("Open", door.GetComponent<Animation> ().playing);
 	}
 
 	[Fact]
