@@ -126,6 +126,7 @@ static class Program {
 	/// <summary>Runs frames; while an enemy's Animator plays "Attack", its animation events fire each second.</summary>
 	static void Play (float seconds) {
 		for (float t = 0; t < seconds; t += 0.02f) {
+			if (Time.time > 120) throw new TimeoutException ("the session did not reach its next step");
 			Engine.Frame ();
 			var animator = enemy ? enemy.GetComponent<EnemyController> ()._animator : null;
 			if (animator && animator.GetBool ("Attack") && Math.Round (Time.time * 50) % 50 == 0) {
