@@ -49,9 +49,9 @@ public static class Engine {
 		now += Time.deltaTime;
 		var behaviours = Behaviours ();
 		foreach (var b in behaviours.Where (b => !b.awoken).ToList ())
-			if (b && b.gameObject.activeInHierarchy) { b.awoken = true; Call (b, "Awake"); }
+			if (b.gameObject.activeInHierarchy) { b.awoken = true; Call (b, "Awake"); }
 		foreach (var b in behaviours)
-			if (b && b.awoken && !b.started && b.isActiveAndEnabled) { b.started = true; Call (b, "Start"); }
+			if (b.awoken && !b.started && b.isActiveAndEnabled) { b.started = true; Call (b, "Start"); }
 		for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime - 1e-6; fixedTime -= Time.fixedDeltaTime) {
 			Broadcast ("FixedUpdate");
 			Physics.Step (Time.fixedDeltaTime);
@@ -75,7 +75,7 @@ public static class Engine {
 
 	static void Broadcast (string method) {
 		foreach (var b in Behaviours ())
-			if (b && b.started && b.isActiveAndEnabled) Call (b, method);
+			if (b.started && b.isActiveAndEnabled) Call (b, method);
 	}
 
 	/// <summary>Calls the method of that name, of any access, with the value if it takes one.</summary>

@@ -52,7 +52,7 @@ public static class Physics {
 				Collider a = all[i], b = all[j];
 				if (ignored.Contains ((a, b)) || !Overlap (a, b)) continue;
 				now.Add ((a, b));
-				if (touching.Contains ((a, b)) || !a || !b) continue;
+				if (touching.Contains ((a, b))) continue;
 				string message = a.isTrigger || b.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter";
 				a.gameObject.SendMessage (message, b, SendMessageOptions.DontRequireReceiver);
 				b.gameObject.SendMessage (message, a, SendMessageOptions.DontRequireReceiver);
