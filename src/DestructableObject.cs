@@ -38,7 +38,7 @@ public class DestructableObject : MonoBehaviour {
 			// Destroy is deferred to frame end, so the sound and debris below still run.
 			Destroy(gameObject);
 		if (dieSound)					// Play die sound if it has one
-			GetComponent<AudioSource>().PlayOneShot(dieSound, 1.0f);
+			AudioSource.PlayClipAtPoint(dieSound, transform.position);
 		
 		// Instantiate all objects to deadReplacement
 		for(int i = 0; i < deadReplacement.Length; i++)

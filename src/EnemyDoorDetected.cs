@@ -5,12 +5,13 @@ public class EnemyDoorDetected : MonoBehaviour {
  public EnemyController _controller;		// Script control enemy
 
 	/// <summary>
-	/// Door-tagged objects need DoorActivate; only closed doors are sent UseObject.
+	/// Door-tagged objects need DoorActivate; only closed doors that need no key are sent UseObject.
 	/// </summary>
 	void OnTriggerEnter(Collider col)
 	{
-		// If detected by enemy is a door and door is close, open up it!
-		if(col.gameObject.tag == "Door" && col.gameObject.GetComponent<DoorActivate>()._doorOpen == false) {
+		// If detected by enemy is a door and door is close and unlocked, open up it!
+		DoorActivate door = col.gameObject.GetComponent<DoorActivate>();
+		if(col.gameObject.tag == "Door" && door._doorOpen == false && !door._needKeyBlue && !door._needKeyGreen && !door._needKeyRed) {
 
 			// Open door activate in door activate script
 			col.GetComponent<Collider>().SendMessageUpwards("UseObject", SendMessageOptions.DontRequireReceiver);	

@@ -24,8 +24,8 @@ public class EnemyProjAttack : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter (Collider col) {
-		// Only the first player contact counts; `used` stops a second trigger in the same frame
-		// from dealing damage twice before Destroy takes effect.
+		// Only the first contact counts; `used` stops a second trigger in the same frame from
+		// dealing damage or spawning debris twice before Destroy takes effect.
 		if (col.gameObject.tag == "Player" && !used) {
 			used = true;
 			if (_tipeAttack == 0) {
@@ -40,6 +40,7 @@ public class EnemyProjAttack : MonoBehaviour {
 		// Any other trigger contact ends the shot through Destruct; a player hit has already set
 		// `used`, so it spawns no deadReplacement.
 		if (!used) {
+			used = true;
 			Destruct();
 		}
 	}

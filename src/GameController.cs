@@ -34,9 +34,9 @@ public class GameController : MonoBehaviour {
 	public static int m_ExpMax = 10;
 	public static int m_Health = 100;
 	public static int m_HealthMax = 100;
-	public static float m_W1Dm;
-	public static float m_W2Dm;
-	public static float m_W3Dm;
+	public static float m_W1Dm = 2;
+	public static float m_W2Dm = 2;
+	public static float m_W3Dm = 3;
 
 	public Slider healthBar;
 	public Slider xpBar;
@@ -143,14 +143,14 @@ public class GameController : MonoBehaviour {
 	}
 	
 	void Update () {
-		// Pending XP moves into the bar at most one bar per frame, and the rest carries over.
-		// ExpMax 10 and XP 25 give Exp 10 and XP 15 left for later frames.
+		// Pending XP moves into the bar up to what fills it each frame, and the rest carries over.
+		// ExpMax 10, Exp 3 and XP 25 give Exp 10 and XP 18 left for later frames.
 		if (m_XP > 0) {
-			if (m_XP <= m_ExpMax){
+			if (m_XP <= m_ExpMax - m_Exp){
 				m_Exp += m_XP;
 				m_XP = 0;
 			} else {
-				m_XP = m_XP - m_ExpMax;
+				m_XP = m_XP - (m_ExpMax - m_Exp);
 				m_Exp = m_ExpMax;
 			}
 		}

@@ -14,7 +14,7 @@ public class PlayerRaycast : MonoBehaviour {
 		info_text = textinfoObject.GetComponent<Text> ();
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		Ray ray = viewCamera.ScreenPointToRay(Input.mousePosition);
 
@@ -25,7 +25,7 @@ public class PlayerRaycast : MonoBehaviour {
 		{
 			Debug.DrawLine (hit.point, hit.point + Vector3.up * 1f, Color.green);
 
-			if(Input.GetKeyDown (KeyCode.E) && hit.collider.tag == "Door"){				
+			if(Input.GetKeyDown (KeyCode.E) && !GameController.m_paused && hit.collider.tag == "Door"){				
 				hit.collider.SendMessageUpwards ("UseObject", SendMessageOptions.DontRequireReceiver);			
 			}
 			

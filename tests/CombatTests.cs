@@ -98,6 +98,10 @@ public class CombatTests : SceneTest {
 		Use (0);
 		Assert.Equal ("Close", door.GetComponent<Animation> ().playing);
 		Assert.Contains (door.soundClose, AudioSource.played);
+		Engine.Run (1f);
+		Input.PressKey (KeyCode.E);
+		Engine.Frame (0.01f);
+		Assert.Equal ("Open", door.GetComponent<Animation> ().playing);
 
 		Camera.main.transform.rotation = Quaternion.Euler (0, 90, 0);
 		Engine.Frame ();
@@ -120,6 +124,12 @@ public class CombatTests : SceneTest {
 		agent.SetDestination (new Vector3 (0, 0, 5));
 		Engine.Run (1f);
 		Assert.Equal ("Open", door.GetComponent<Animation> ().playing);
+
+		GameController.KeyBlue = 1;
+		var locked = Door (-5, needKeyBlue: true);
+		agent.SetDestination (new Vector3 (0, 0, -5));
+		Engine.Run (3f);
+		Assert.Equal ((1, true), (GameController.KeyBlue, locked._needKeyBlue));
 	}
 
 	[Fact]
@@ -165,7 +175,6 @@ public class CombatTests : SceneTest {
 	[Fact]
 	public void GrenadesExplodeOnContactOrInTimeAndDamageFallsOffWithDistance () {
 		Player (0, -30);
-		GameController.m_W3Dm = 6;
 		var boom = new AudioClip ();
 		var explosion = Prefab ("Explosion", "Explosion");
 		Add<ExplosionAdvanced> (explosion, e => { (e.explosionRadius, e.explosionTimeout) = (5, 2); });
@@ -192,7 +201,7 @@ public class CombatTests : SceneTest {
 		Engine.Frame ();
 		Object.Instantiate (explosion, Vector3.zero, Quaternion.identity);
 		Engine.Run (0.1f);
-		Assert.Equal ((4f, 6f, 10f, 10f), (enemy.GetComponent<DestructableObject> ().hitPoints, near.hitPoints, far.hitPoints, plain.hitPoints));
+		Assert.Equal ((7f, 8f, 10f, 10f), (enemy.GetComponent<DestructableObject> ().hitPoints, near.hitPoints, far.hitPoints, plain.hitPoints));
 		Assert.InRange (enemy.onAttak, 1, 4);
 		Engine.Run (2f);
 		Assert.Equal (0, Count ("Explosion"));

@@ -45,11 +45,11 @@ public class GameTests : SceneTest {
 		GameController.m_XP = 100;
 		Engine.Frame ();
 		Assert.Same (hud.spriteKeyBlue1, hud._spriteKeyBlue.sprite);
-		Assert.Equal ((3, 0, 30, 100, 130), (GameController.m_Level, GameController.m_Exp, GameController.m_XP, GameController.m_ExpMax, GameController.m_Health));
+		Assert.Equal ((3, 0, 37, 100, 130), (GameController.m_Level, GameController.m_Exp, GameController.m_XP, GameController.m_ExpMax, GameController.m_Health));
 		Assert.Equal ("Level Up!\n You reached Level 3", Text (hud.textLevelUpObject));
 		Assert.Equal (1, Count ("Effect"));
 		Engine.Frame ();
-		Assert.Equal ((30, 0), (GameController.m_Exp, GameController.m_XP));
+		Assert.Equal ((37, 0), (GameController.m_Exp, GameController.m_XP));
 		Engine.Run (3.2f);
 		Assert.Equal (" ", Text (hud.textLevelUpObject));
 
