@@ -24,9 +24,9 @@ public AudioClip _woundSound; 			// Wound enemy sound
 	// The projectile prefab needs an EnemyProjAttack component, and ignoring the controller's
 	// collider keeps the shot from hitting its own enemy at spawn.
 	GameObject Proj = Instantiate(projectile, projectile_Emitter.transform.position, projectile_Emitter.transform.rotation) as GameObject;
-	EnemyProjAttack Damage = Proj.GetComponent("EnemyProjAttack") as EnemyProjAttack;
+	EnemyProjAttack projAttack = Proj.GetComponent("EnemyProjAttack") as EnemyProjAttack;
 	// Damage comes from this enemy, not from the projectile prefab.
-	Damage.hitDamge = enemyDamage;
+	projAttack.hitDamge = enemyDamage;
 	// Ignore enemy and projetile collide
 	Physics.IgnoreCollision(Proj.GetComponent<Collider>(), enemyController.GetComponent<Collider>()); 
 	}

@@ -9,16 +9,16 @@ public class PlayerDamage : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		alfaFade = 0f;
-		CanvasGroup blah = GetComponent<CanvasGroup> ();
-		blah.alpha = alfaFade;
+		CanvasGroup canvasGroup = GetComponent<CanvasGroup> ();
+		canvasGroup.alpha = alfaFade;
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		if (alfaFade != 0f) {
 			alfaFade -= 0.01f;
-			CanvasGroup blah = GetComponent<CanvasGroup> ();
-			blah.alpha = alfaFade;
+			CanvasGroup canvasGroup = GetComponent<CanvasGroup> ();
+			canvasGroup.alpha = alfaFade;
 			alfaFade1 = alfaFade;
 		} 
 		if (alfaFade >=1f) {

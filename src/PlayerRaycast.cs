@@ -30,8 +30,8 @@ public class PlayerRaycast : MonoBehaviour {
 			}
 			
 			if (hit.collider.tag == "Door") {
-				DoorActivate han = hit.collider.GetComponent<DoorActivate> ();
-				info_text.text = han._text;							
+				DoorActivate door = hit.collider.GetComponent<DoorActivate> ();
+				info_text.text = door._text;							
 			} else {
 				info_text.text = " ";			
 			}

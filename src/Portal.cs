@@ -4,13 +4,13 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 public class Portal : MonoBehaviour {
 
-	private int _levelName;
+	private int _mapLevel;
 
 	void OnTriggerEnter(Collider col)
 	{
 		if (col.gameObject.tag == "Player") 
 		{
-			_levelName = GameController.m_MapLevel + 1;
+			_mapLevel = GameController.m_MapLevel + 1;
 			loadScene();
 		}
 	}
@@ -20,7 +20,7 @@ public class Portal : MonoBehaviour {
 		BinaryFormatter bf = new BinaryFormatter ();
 		FileStream file = File.Create (Application.persistentDataPath + "/SaveGame.dat");
 		PlayerData data = new PlayerData ();
-		data.m_MapLevel = _levelName;
+		data.m_MapLevel = _mapLevel;
 		data.m_Level = GameController.m_Level;
 		data.m_Exp = GameController.m_Exp;
 		data.m_Health = GameController.m_Health;
@@ -28,7 +28,7 @@ public class Portal : MonoBehaviour {
 		data.Magic2 = GameController.Magic2;
 		bf.Serialize (file, data);
 		file.Close ();
-		Application.LoadLevel (_levelName);
+		Application.LoadLevel (_mapLevel);
 	}
 
 }
