@@ -188,8 +188,8 @@ public class GameController : MonoBehaviour {
 			}
 		}
 		
-		healthBar.value = ((float)m_Health / (float)m_HealthMax) * 100;
-		xpBar.value = ((float)m_Exp / (float)m_ExpMax) * 100;
+		healthBar.value = ((float)m_Health / m_HealthMax) * 100;
+		xpBar.value = ((float)m_Exp / m_ExpMax) * 100;
 
 		HP_text.text = "" + m_Health + "/"  + m_HealthMax;
 		L_text.text = "Level " + m_Level;
